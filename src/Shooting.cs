@@ -117,7 +117,7 @@ public class Shooting : MonoBehaviour {
 				
 				// Removing during foreach needs the break. At most one bullet is removed per
 				// frame.
-				if(bullet.transform.position.z > bulletDestroyRange || bullet.GetComponent<BulletCollision>().hasCollided)
+				if(bullet.transform.position.z > bulletDestroyRange || bullet.GetComponent<TutorialBulletCollision>().hasCollided)
 				{
 					bullets.Remove(bullet);
 					Destroy(bullet);
