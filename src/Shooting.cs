@@ -109,8 +109,7 @@ public class Shooting : MonoBehaviour {
 		{
 
 			foreach (GameObject bullet in bullets){
-				// This checks the shooter's own tag, not the bullet's.
-				if(tag == "Baseball")
+				if(bullet.tag == "Baseball")
 					bullet.transform.Translate(Vector3.forward*(bulletSpeed*.7f) * Time.deltaTime,Space.World);
 				else
 					bullet.transform.Translate(Vector3.forward*bulletSpeed * Time.deltaTime,Space.World);

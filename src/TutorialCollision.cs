@@ -206,6 +206,12 @@ public class TutorialCollision : MonoBehaviour {
 				goToLastCheckpoint();
 			}
 			
+			// Sycamore seed
+			else if(other.name.Substring(0,8) == "Sycamore") {
+				tutorialManager.StartCoroutine(tutorialManager.invincibleTimeout());
+				other.transform.Translate(Vector3.back * 500, Space.World);
+			}
+			
 			// Wasp Nest hit
 			else if(other.name.Substring(0,9) == "Wasp Nest") {
 				goToLastCheckpoint();

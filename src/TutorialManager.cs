@@ -271,9 +271,7 @@ public class TutorialManager : MonoBehaviour {
   public IEnumerator invincibleTimeout()
   {
     invincible = true;
-    // The wait is scaled by the frame time, so its real length depends on frame rate: at 60 fps 10
-    // * 0.0167 is about 0.17 seconds.
-    yield return new WaitForSeconds(invincibleTime * Time.deltaTime);
+    yield return new WaitForSeconds(invincibleTime);
     invincible = false;
   }
 }

@@ -121,9 +121,7 @@ public class TutorialShooting : MonoBehaviour {
         {
             foreach (GameObject bullet in bullets)
             {
-                // tag here belongs to this shooter object, not the bullet, so every bullet gets
-                // the same speed.
-                if (tag == "Baseball")
+                if (bullet.tag == "Baseball")
                 {
                     bullet.transform.Translate(Vector3.forward * bulletSpeed * 0.7f * Time.deltaTime, Space.World);
                 }
