@@ -295,6 +295,13 @@ public class Host
 			GameObject obstacle = new GameObject(obstacles[i, 0]) { tag = obstacles[i, 1] };
 			obstacle.transform.position = new Vector3(0, 2.625f, 0);
 			obstacle.AddComponent<ObstacleCollision>();
+			// A branch is hit by its parts, which break away from it.
+			for (int part = 1; part <= 6 && obstacles[i, 0].StartsWith("Branch"); part++)
+			{
+				GameObject branchPart = new GameObject("Branch Part " + part);
+				branchPart.AddComponent<MeshCollider>();
+				branchPart.transform.parent = obstacle.transform;
+			}
 			Engine.RegisterPrefab(obstacles[i, 0], obstacle);
 		}
 	}

@@ -199,6 +199,11 @@ namespace UnityEngine
 				Report(method, script, e.InnerException);
 				return null;
 			}
+			catch (TargetParameterCountException e)
+			{
+				Report(method, script, e);
+				return null;
+			}
 		}
 
 		internal static void Send(MonoBehaviour script, string method, object value)
