@@ -104,7 +104,7 @@ namespace UnityEngine
 	{
 	}
 
-	public enum AnimatorCullingMode { AlwaysAnimate, BasedOnRenderers }
+	public enum AnimatorCullingMode { AlwaysAnimate }
 
 	public class Animator : Behaviour
 	{
@@ -203,7 +203,7 @@ namespace UnityEngine
 	{
 	}
 
-	public enum ScaleMode { StretchToFill, ScaleAndCrop, ScaleToFit }
+	public enum ScaleMode { ScaleAndCrop }
 
 	/// <summary>
 	/// Immediate-mode GUI, origin top-left. A button takes this frame's click when it lies in its
