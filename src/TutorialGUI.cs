@@ -738,14 +738,15 @@ public class TutorialGUI : MonoBehaviour
 			invincibleDelay += Time.deltaTime;
 			invincibleFilter.enabled = true;
 			
-			// Same ramp as turbo: up to 1.0 over the first 2 s of invincibility. This alpha is not
-			// clamped here.
+			// Same ramp as turbo: up to 1.0 over the first 2 s of invincibility.
 			if(invincibleDelay < 2)
 				invincibleFilterAlpha += 0.5f * Time.deltaTime;
 		}
 		else
 		{
 			invincibleFilterAlpha -= 0.5f * Time.deltaTime;
+			if(invincibleFilterAlpha < 0)
+				invincibleFilterAlpha = 0;
 			invincibleDelay = 0f;
 			invincibleFilter.enabled = false;
 		}

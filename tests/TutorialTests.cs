@@ -162,7 +162,7 @@ public class TutorialTests
 	[Fact]
 	public void ASycamoreSeedMakesTheCaterpillarInvincibleForTenSeconds()
 	{
-		Session s = Play("hit Caterpillar \"Sycamore Seed\"");
+		Session s = Play("frames 300", "hit Caterpillar \"Sycamore Seed\"");
 		Assert.True(Session.Tutorial.invincible);
 		Assert.Equal(-500f, Session.Object("Sycamore Seed").transform.position.z);
 		s.Run("frames 60");
@@ -173,6 +173,8 @@ public class TutorialTests
 		Assert.True(Session.Tutorial.invincible);
 		s.Run("frames 3");
 		Assert.False(Session.Tutorial.invincible);
+		s.Run("frames 90");
+		Assert.Equal(0f, filter.color.a);
 		Assert.DoesNotContain("error", s.Output);
 	}
 
