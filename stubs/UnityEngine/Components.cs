@@ -132,11 +132,10 @@ namespace UnityEngine
 	{
 		public float volume { get; set; } = 1;
 		public bool isPlaying { get; private set; }
-		public AudioClip lastOneShot { get; private set; }
 
 		public void Play() { isPlaying = true; }
 		public void Stop() { isPlaying = false; }
-		public void PlayOneShot(AudioClip clip, float volumeScale = 1) { lastOneShot = clip; }
+		public void PlayOneShot(AudioClip clip, float volumeScale = 1) { }
 	}
 
 	public class Texture : Object
@@ -163,11 +162,6 @@ namespace UnityEngine
 	public class Material : Object
 	{
 		public Color color { get; set; } = Color.white;
-
-		public Material()
-		{
-			name = "";
-		}
 	}
 
 	public class Renderer : Behaviour
@@ -188,11 +182,9 @@ namespace UnityEngine
 	public class ParticleSystem : Behaviour
 	{
 		public bool enableEmission { get; set; } = true;
-		public bool isPlaying { get; private set; }
-		public bool isPaused { get; private set; }
 
-		public void Play() { isPlaying = true; isPaused = false; }
-		public void Pause() { isPlaying = false; isPaused = true; }
+		public void Play() { }
+		public void Pause() { }
 	}
 
 	public class GUISkin : Object

@@ -105,14 +105,11 @@ namespace UnityEngine
 		public GameObject gameObject { get; internal set; }
 		internal bool started;
 
-		public override string name { get { return gameObject.name; } set { gameObject.name = value; } }
+		public override string name { get { return gameObject.name; } }
 		public Transform transform { get { return gameObject.transform; } }
-		public string tag { get { return gameObject.tag; } set { gameObject.tag = value; } }
+		public string tag { get { return gameObject.tag; } }
 		public AudioSource audio { get { return gameObject.audio; } }
-		public GUIText guiText { get { return gameObject.guiText; } }
 		public GUITexture guiTexture { get { return gameObject.guiTexture; } }
-		public Light light { get { return gameObject.light; } }
-		public Renderer renderer { get { return gameObject.renderer; } }
 
 		public T GetComponent<T>() where T : Component
 		{
@@ -151,7 +148,7 @@ namespace UnityEngine
 	public enum Space { World, Self }
 
 	/// <summary>Local pose under an optional parent; the world pose is composed from the chain.</summary>
-	public sealed class Transform : Component, IEnumerable
+	public sealed class Transform : Component
 	{
 		private Vector3 localPosition;
 		private Quaternion localRotation = Quaternion.identity;
