@@ -170,7 +170,11 @@ public class Host
 				break;
 			case "Main Menu":
 				new GameObject("Main Menu").AddComponent<MainMenuGUI>();
-				new GameObject("Background Music").AddComponent<BackgroundMusic>();
+				GameObject music = new GameObject("Background Music");
+				music.AddComponent<BackgroundMusic>();
+				// Silent at first: the menu fades the music in.
+				music.AddComponent<AudioSource>().volume = 0;
+				AddHidden<GUIText>("Play Tutorial", "Play Tutorial Background");
 				AddCamera();
 				string[] buttons = { "Play", "Extra", "Menu", "Options", "HighScores", "Credits", "TutorialOn", "MusicOn", "Achievements", "Hats", "Shop", "Tick", "X", "CreditsTitle", "MusicOff" };
 				for (int i = 0; i < buttons.Length; i++)
@@ -194,6 +198,8 @@ public class Host
 				new GameObject("Acorn Bullet Spawn").AddComponent<Shooting>();
 				AddCamera();
 				AddLog();
+				AddHidden<GUITexture>("Poo Overlay 1", "Poo Overlay 2", "Poo Overlay 3", "Party Filter", "Game Over Background", "Add Highscore Background");
+				AddHidden<GUIText>("Paused Text", "Paused Background Text");
 				break;
 			case "Tutorial":
 				GameObject tutorialCaterpillar = AddCaterpillar();
@@ -208,10 +214,14 @@ public class Host
 				gui.tabletTiltRight = new Texture { name = "tabletTiltRight" };
 				gui.tickButtonImage = new Texture { name = "tickButtonImage" };
 				tutorialManager.AddComponent<TutorialTouchControl>().minimumSwipeDistanceX = 100;
-				new GameObject("Obstacles").AddComponent<Obstacles>().enabled = false;
+				Obstacles tutorialObstacles = new GameObject("Obstacles").AddComponent<Obstacles>();
+				tutorialObstacles.enabled = false;
+				AddTriggers(tutorialObstacles.transform);
 				new GameObject("Acorn Bullet Spawn").AddComponent<TutorialShooting>().enabled = false;
 				AddCamera();
 				AddLog();
+				AddHidden<GUITexture>("Poo Overlay 1", "Poo Overlay 2", "Poo Overlay 3");
+				AddHidden<GUIText>("Paused Text", "Paused Background Text");
 				break;
 			default:
 				output.WriteLine("level " + level + ": no scene here");
@@ -245,6 +255,31 @@ public class Host
 		Transform target = new GameObject("Caterpillar Target Position").transform;
 		target.position = new Vector3(199.99f, 2.65f, 0);
 		target.Rotate(Vector3.up, 90, Space.World);
+	}
+
+	/// <summary>
+	/// The tutorial's triggers that goToLastCheckpoint finds by name (it names no trigger 7), ahead
+	/// on the log in their number order, scrolled with the level's obstacles.
+	/// </summary>
+	private static void AddTriggers(Transform obstacles)
+	{
+		string[] sections = { "Branch", "Mushroom", "Ant", "Bird Nest", "Poo", "Birds", "Wasps", null, "Acorn", "Shooting", "Green Apple", "Yellow Apple", "Red Apple", "Jump Hole", "Inside Log" };
+		for (int i = 0; i < sections.Length; i++)
+		{
+			if (sections[i] == null)
+				continue;
+			GameObject trigger = new GameObject("Tutorial Trigger " + i + " (" + sections[i] + ")");
+			trigger.AddComponent<BoxCollider>();
+			trigger.transform.position = new Vector3(0, 0, 50 * (i + 1));
+			trigger.transform.parent = obstacles;
+		}
+	}
+
+	/// <summary>Screen overlays that the scene held switched off, until the scripts turn them on.</summary>
+	private static void AddHidden<T>(params string[] names) where T : Behaviour, new()
+	{
+		foreach (string name in names)
+			new GameObject(name).AddComponent<T>().enabled = false;
 	}
 
 	private static void RegisterPrefabs()
@@ -295,6 +330,9 @@ public class Host
 			GameObject obstacle = new GameObject(obstacles[i, 0]) { tag = obstacles[i, 1] };
 			obstacle.transform.position = new Vector3(0, 2.625f, 0);
 			obstacle.AddComponent<ObstacleCollision>();
+			// The mushroom model stands turned, its Y along the log: Obstacles pushes it along that Y.
+			if (obstacles[i, 0] == "Mushroom")
+				obstacle.transform.Rotate(Vector3.right, 90);
 			// A branch is hit by its parts, which break away from it.
 			for (int part = 1; part <= 6 && obstacles[i, 0].StartsWith("Branch"); part++)
 			{

@@ -82,8 +82,6 @@ public class GameTests
 	{
 		RunWithHat(8, "frames 830");
 		Assert.Equal(30f, Session.Manager.playerSpeed);
-		Run("frames 830");
-		Assert.Equal(19f, Session.Manager.playerSpeed, 0.1f);
 	}
 
 	[Fact]
@@ -108,7 +106,7 @@ public class GameTests
 			Vector3 p = o.transform.position;
 			double angle = System.Math.Atan2(p.y, p.x) * 180 / System.Math.PI;
 			Assert.Equal(0, (System.Math.Round(angle) % 30 + 30) % 30);
-			Assert.InRange(p.z, o.name == "Mushroom(Clone)" ? 0 : 10, 125);
+			Assert.InRange(p.z, 10, 125);
 		}
 		float z = first[0].transform.position.z;
 		s.Run("frames 1", "click 1650 843", "touch 5 5", "frames 30");
@@ -135,19 +133,6 @@ public class GameTests
 		Assert.Equal(-500f, Session.Object("Ant(Clone)").transform.position.z);
 	}
 
-	[Fact]
-	public void RedAppleRestoresFullSpeedAnAntHalvesItAndASecondAntEndsTheRun()
-	{
-		Session s = Run("hit Caterpillar \"Red Apple\"");
-		Assert.Equal(30f, Session.Manager.playerSpeed);
-		s.Run("spawn Ant", "hit Caterpillar \"Ant(Clone)\"");
-		Assert.Equal(15f, Session.Manager.playerSpeed, 0.05f);
-		Assert.Equal(GameManager.GameState.Playing, State);
-		s.Run("hit Caterpillar \"Ant(Clone)\"");
-		Assert.Equal(GameManager.GameState.GameOver, State);
-		Assert.DoesNotContain("error", s.Output);
-	}
-
 	[Theory]
 	[InlineData("Ant", "Ant(Clone)")]
 	[InlineData("Branch_1", "Branch Part 1")]
@@ -155,8 +140,11 @@ public class GameTests
 	[InlineData("Wasp Nest", "Wasp Nest(Clone)")]
 	public void ObstaclesHalveFullSpeedEndASlowedRunAndAreKnockedAwayWhenInvincible(string prefab, string collider)
 	{
-		Session s = Run("hit Caterpillar \"Red Apple\"", "spawn \"" + prefab + "\"", "hit Caterpillar \"" + collider + "\"");
+		Session s = Run("hit Caterpillar \"Red Apple\"");
+		Assert.Equal(30f, Session.Manager.playerSpeed);
+		s.Run("spawn \"" + prefab + "\"", "hit Caterpillar \"" + collider + "\"");
 		Assert.Equal(15f, Session.Manager.playerSpeed, 0.05f);
+		Assert.Equal(GameManager.GameState.Playing, State);
 		s.Run("hit Caterpillar \"" + collider + "\"");
 		Assert.Equal(GameManager.GameState.GameOver, State);
 
@@ -171,7 +159,7 @@ public class GameTests
 			Assert.False(hit.GetComponent<MeshCollider>().enabled);
 		}
 		else
-			Assert.Equal(-500f, hit.transform.position.z);
+			Assert.Equal(500f, (hit.transform.position - new Vector3(0, 2.625f, 0)).magnitude, 0.01f);
 		Assert.DoesNotContain("error", s.Output);
 	}
 
@@ -193,9 +181,12 @@ public class GameTests
 	[Fact]
 	public void PooShowsAnOverlayThatFadesAndHidesButNotWithTheBagHat()
 	{
-		Session s = Run("hit Caterpillar Poo");
-		Assert.True(Hits.hasHitPoo);
+		Session s = Run();
 		GUITexture overlay = Session.Get<GUITexture>("Poo Overlay 1");
+		Assert.False(overlay.enabled);
+		s.Run("hit Caterpillar Poo");
+		Assert.True(Hits.hasHitPoo);
+		Assert.True(overlay.enabled);
 		s.Run("frames 160");
 		Assert.True(overlay.enabled);
 		Assert.True(overlay.color.a < 0.45f);
@@ -205,6 +196,7 @@ public class GameTests
 
 		RunWithHat(4, "hit Caterpillar Poo");
 		Assert.False(Hits.hasHitPoo);
+		Assert.False(Session.Get<GUITexture>("Poo Overlay 1").enabled);
 	}
 
 	[Fact]

@@ -89,10 +89,13 @@ public class MenuTests
 	[Fact]
 	public void MusicOffStopsTheMusicAndMusicOnStartsItAgain()
 	{
-		Session s = Menu("tap Extra", "frames 12", "tap Options", "frames 12");
+		Session s = Menu("frames 20");
 		AudioSource music = Session.Get<AudioSource>("Background Music");
 		Assert.True(music.isPlaying);
-		s.Run("tap MusicOff");
+		Assert.Equal(0.25f, music.volume, 0.01f);
+		s.Run("frames 30");
+		Assert.Equal(0.5f, music.volume, 0.01f);
+		s.Run("tap Extra", "frames 12", "tap Options", "frames 12", "tap MusicOff");
 		Assert.False(music.isPlaying);
 		Assert.Equal(0, PlayerPrefs.GetInt("BackgroundMusicEnabled"));
 		s.Run("tap MusicOn");

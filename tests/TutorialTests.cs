@@ -77,16 +77,17 @@ public class TutorialTests
 	[Fact]
 	public void ATriggerShowsItsPromptAndACrashSendsTheLevelBackToItsCheckpoint()
 	{
-		Session s = Play();
-		GameObject.Find("Tutorial Trigger 1 (Mushroom)").transform.position = new Vector3(0, 0, -40);
-		s.Run("hit Caterpillar \"Tutorial Trigger A\"");
+		Session s = Play("hit Caterpillar \"Tutorial Trigger 0 (Branch)\"");
 		Assert.Equal(TutorialManager.TutorialState.Prompt, State);
 		Assert.Equal("Tilt Left or Right\nto dodge the branch!", Session.Text("Prompt Text"));
 		s.Run(Next, "frames 30");
-		Transform wall = Session.Object("Wall").transform;
-		float z = wall.position.z;
+		Transform tree = Session.Object("Tree1").transform;
+		Transform checkpoint = Session.Object("Tutorial Trigger 1 (Mushroom)").transform;
+		float z = tree.position.z;
+		float distance = checkpoint.position.z / 2;
 		s.Run("hit Caterpillar Ant");
-		Assert.Equal(z + 20, wall.position.z, 0.01f);
+		Assert.Equal(z + distance, tree.position.z, 0.01f);
+		Assert.Equal(distance * 3, checkpoint.position.z, 0.01f);
 		Assert.Equal(TutorialManager.TutorialState.Prompt, State);
 		Assert.Equal(6, PromptCounter);
 	}
@@ -95,15 +96,14 @@ public class TutorialTests
 	public void TheCheckpointIsTheLastTriggerPassedAndBeforeAnyTheFirst()
 	{
 		Session s = Play();
-		GameObject.Find("Tutorial Trigger 0 (Branch)").transform.position = new Vector3(0, 0, -10);
-		GameObject.Find("Tutorial Trigger 2 (Ant)").transform.position = new Vector3(0, 0, -60);
-		Transform wall = GameObject.Find("Wall").transform;
+		Transform wall = Session.Object("Wall").transform;
+		float first = Session.Object("Tutorial Trigger 0 (Branch)").transform.position.z / 2;
 		s.Run("hit Caterpillar Mushroom");
-		Assert.Equal(5, wall.position.z, 0.01f);
-		s.Run(Next);
-		PassTriggers(s, 2);
-		s.Run(Next, "spawn \"Bird 1\"", "hit Caterpillar \"Bird 1(Clone)\"");
-		Assert.Equal(35, wall.position.z, 0.01f);
+		Assert.Equal(first, wall.position.z, 0.01f);
+		s.Run(Next, "hit Caterpillar \"Tutorial Trigger 0 (Branch)\"", "hit Caterpillar \"Tutorial Trigger 1 (Mushroom)\"", Next);
+		float third = Session.Object("Tutorial Trigger 2 (Ant)").transform.position.z / 2;
+		s.Run("spawn \"Bird 1\"", "hit Caterpillar \"Bird 1(Clone)\"");
+		Assert.Equal(first + third, wall.position.z, 0.01f);
 	}
 
 	[Fact]
