@@ -150,10 +150,10 @@ public class MainMenuGUI : MonoBehaviour {
 		lerpTime = 0.0f;
 		overlayLerpTime = 0.0f;
 		musicLerpTime = 0.0f;
-		// Starts at 1 so the Extra buttons do not play a close slide on the first frame.
-		// optionsButtonLerpTime starts at 0, so the music buttons run their close branch once,
-		// which also turns off their colliders.
-		extraButtonLerpTime = 1.0f;
+		// Starts at 0, as optionsButtonLerpTime does, so the Extra buttons run their close slide
+		// once and tuck in behind Extra, and the music buttons run their close branch once, which
+		// also turns off their colliders.
+		extraButtonLerpTime = 0.0f;
 
 		// Fully transparent GUI colour.
 		GUI.color = Color.clear;

@@ -53,7 +53,10 @@ public class MenuTests
 	[Fact]
 	public void HighScoresShowThePresetTableAndMenuBlanksIt()
 	{
-		Session s = Menu("tap Extra", "frames 10", "tap HighScores", "frames 1");
+		// Where HighScores stands when Extra is open: closed, it has tucked in behind Extra.
+		Session s = Menu("touch 1560 840", "frames 1");
+		Assert.Equal("", Session.Text("High Score 1"));
+		s.Run("tap Extra", "frames 10", "tap HighScores", "frames 1");
 		Assert.Equal("7500", Session.Text("High Score 1"));
 		Assert.Equal("Taylor", Session.Text("High Score Name 1"));
 		Assert.Equal("500", Session.Text("High Score 5"));
@@ -116,7 +119,7 @@ public class MenuTests
 	[InlineData("TutorialOn", "Tutorial")]
 	public void MenuButtonsFadeIntoTheirLevel(string button, string level)
 	{
-		Session s = Menu("tap " + button, "frames 50");
+		Session s = Menu("tap Extra", "frames 10", "tap " + button, "frames 50");
 		Assert.Equal("Main Menu", s.Level);
 		s.Run("frames 12");
 		Assert.Equal(level, s.Level);
