@@ -277,7 +277,8 @@ public class TutorialCollision : MonoBehaviour {
 		Transform lastObstacle;
 		
 		// The checkpoint count chooses the trigger to return to. The default case covers 0, before
-		// any tutorial trigger has been passed.
+		// any tutorial trigger has been passed. No trigger 7 is named, so checkpoint 7, reached by
+		// passing trigger 6, returns to trigger 6.
 		switch(checkpoint) {
 		case 1:
 			lastObstacle = GameObject.Find("Tutorial Trigger 1 (Mushroom)").transform;
@@ -295,6 +296,7 @@ public class TutorialCollision : MonoBehaviour {
 			lastObstacle = GameObject.Find("Tutorial Trigger 5 (Birds)").transform;
 			break;
 		case 6:
+		case 7:
 			lastObstacle = GameObject.Find("Tutorial Trigger 6 (Wasps)").transform;
 			break;
 		case 8:
@@ -361,10 +363,6 @@ public class TutorialCollision : MonoBehaviour {
 			GameObject.Find("Inside Log 5").transform.Translate(Vector3.forward * distance, Space.World);
 		}
 		
-		// The state is set to Prompt only after the moves above. Those moves read the old state to
-		// choose between the outside and inside-log sets, so this line must stay after them.
-		tutorialManager.tutorialState = TutorialManager.TutorialState.Prompt;
-		
 		// reset rotate
 		if(tutorialManager.tutorialState == TutorialManager.TutorialState.InsideLog) {
 			while(movement.rotationCount > 0) {
@@ -374,5 +372,10 @@ public class TutorialCollision : MonoBehaviour {
 				movement.MoveRightInsideLog();
 			}
 		}
+		
+		// The state is set to Prompt only after the moves and the reset above. Those read the old
+		// state to choose between the outside and inside-log sets, so this line must stay after
+		// them.
+		tutorialManager.tutorialState = TutorialManager.TutorialState.Prompt;
 	}
 }

@@ -104,6 +104,13 @@ public class TutorialTests
 		float third = Session.Object("Tutorial Trigger 2 (Ant)").transform.position.z / 2;
 		s.Run("spawn \"Bird 1\"", "hit Caterpillar \"Bird 1(Clone)\"");
 		Assert.Equal(first + third, wall.position.z, 0.01f);
+		// No trigger 7: passing 2 to 6 makes checkpoint 7, which goes back to trigger 6.
+		s.Run(Next, "hit Caterpillar \"Tutorial Trigger 2 (Ant)\"", "hit Caterpillar \"Tutorial Trigger 3 (Bird Nest)\"", "hit Caterpillar \"Tutorial Trigger 4 (Poo)\"",
+			"hit Caterpillar \"Tutorial Trigger 5 (Birds)\"", "hit Caterpillar \"Tutorial Trigger 6 (Wasps)\"", Next);
+		float z = wall.position.z;
+		float seventh = Session.Object("Tutorial Trigger 6 (Wasps)").transform.position.z / 2;
+		s.Run("hit Caterpillar \"Bird 1(Clone)\"");
+		Assert.Equal(z + seventh, wall.position.z, 0.01f);
 	}
 
 	[Fact]
@@ -191,6 +198,9 @@ public class TutorialTests
 		s.Run("swipe 800 500 500 500", "swipe 800 500 500 500", "frames 8");
 		Assert.Equal(202.34f, caterpillar.position.x, 0.01f);
 		Assert.Equal(-1, Session.Get<TutorialMovement>("Caterpillar").rotationCount);
+		s.Run("hit Caterpillar \"Spider Web\"", Next, "frames 8");
+		Assert.Equal(0, Session.Get<TutorialMovement>("Caterpillar").rotationCount);
+		Assert.Equal(new Vector3(199.99f, 2.65f, 0), caterpillar.position);
 	}
 
 	[Fact]
