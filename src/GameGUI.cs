@@ -285,7 +285,7 @@ public class GameGUI : MonoBehaviour
 	void OnGUI()
 	{
 		GUI.skin = guiSkin;
-
+		
 		switch(gameManager.gameState)
 		{		
 			case(GameManager.GameState.Playing):
@@ -426,7 +426,7 @@ public class GameGUI : MonoBehaviour
 					// If maxAcorns is lower than the 79 limit, the overshooting acorn is clamped
 					// away and the one taken from the bank is refunded, so the total held in both
 					// is unchanged.
-					if(gameManager.acorns >= gameManager.maxAcorns)
+					if(gameManager.acorns > gameManager.maxAcorns)
 					{
 						gameManager.acorns = gameManager.maxAcorns;
 						PlayerPrefs.SetInt ("Acorn Bank", PlayerPrefs.GetInt("Acorn Bank") + 1);
@@ -457,8 +457,10 @@ public class GameGUI : MonoBehaviour
 					overlayLerpTime = 0f;
 					
 					// Leaving for the menu returns every chosen acorn to the bank before the fade
-					// begins.
+					// begins, and clears the count, so a second tap or the tick can't return them
+					// again.
 					PlayerPrefs.SetInt ("Acorn Bank", PlayerPrefs.GetInt("Acorn Bank") + gameManager.acorns);
+					gameManager.acorns = 0;
 					
 				}
 			}

@@ -43,7 +43,7 @@ public class GameTests
 		s.Run("hold 720 660 5");
 		Assert.Equal(0, Session.Manager.acorns);
 		Assert.Equal(3, PlayerPrefs.GetInt("Acorn Bank"));
-		s.Run("hold 1200 660 2", "click 268 843");
+		s.Run("hold 1200 660 2", "click 268 843", "click 268 843");
 		Assert.Equal(3, PlayerPrefs.GetInt("Acorn Bank"));
 		s.Run("frames 31");
 		Assert.Equal("Main Menu", s.Level);
