@@ -115,6 +115,9 @@ public class GameGUI : MonoBehaviour
 	private int pooCounter;
 	private GUITexture blackOverlay;
 	
+	//The frame's time on its repaint event and 0 on the other GUI events, set in OnGUI
+	private float guiDeltaTime;
+	
 	//Update overlay lerptime
 	private float overlayLerpTime;
 	
@@ -285,7 +288,10 @@ public class GameGUI : MonoBehaviour
 	void OnGUI()
 	{
 		GUI.skin = guiSkin;
-		
+		// OnGUI runs once for each GUI event, several times a frame, so the timers in the state
+		// handlers take the frame's time only on the repaint.
+		guiDeltaTime = Event.current.type == EventType.Repaint ? Time.deltaTime : 0f;
+
 		switch(gameManager.gameState)
 		{		
 			case(GameManager.GameState.Playing):
@@ -538,7 +544,7 @@ public class GameGUI : MonoBehaviour
 	public void OnGameOverGUI()
 	{
 
-		gameoverTimer += Time.deltaTime;
+		gameoverTimer += guiDeltaTime;
 		
 		//Delay before showing results
 		if(gameoverTimer >= 2f)
@@ -963,17 +969,17 @@ public class GameGUI : MonoBehaviour
 		
 		if(gameManager.playerSpeed >= gameManager.maxPlayerSpeed && gameManager.gameState == GameManager.GameState.Playing)
 		{
-			turboDelay += Time.deltaTime;
+			turboDelay += guiDeltaTime;
 			turboFilter.enabled = true;
 			
 			if(turboDelay < 2f)
 			{
-				turboFilterAlpha += 0.5f * Time.deltaTime;
+				turboFilterAlpha += 0.5f * guiDeltaTime;
 			}
 		}
 		else if(gameManager.playerSpeed <= gameManager.maxPlayerSpeed && gameManager.gameState == GameManager.GameState.Playing)
 		{
-			turboFilterAlpha -= 0.5f * Time.deltaTime;
+			turboFilterAlpha -= 0.5f * guiDeltaTime;
 			turboDelay = 0f;
 			turboFilter.enabled = false;
 		}
@@ -1000,10 +1006,10 @@ public class GameGUI : MonoBehaviour
 			if(pooCounter == 0)
 			{
 			pooFilter1.enabled = true;
-			pooDelay += Time.deltaTime;
+			pooDelay += guiDeltaTime;
 			if(pooDelay >= 5f)
 			{
-				pooFilter1Alpha -= 0.1f * Time.deltaTime;
+				pooFilter1Alpha -= 0.1f * guiDeltaTime;
 			}
 			if(pooDelay >= 10f)
 			{
@@ -1017,10 +1023,10 @@ public class GameGUI : MonoBehaviour
 			else if(pooCounter == 1)
 			{
 			pooFilter2.enabled = true;
-			pooDelay += Time.deltaTime;
+			pooDelay += guiDeltaTime;
 			if(pooDelay >= 5f)
 			{
-				pooFilter2Alpha -= 0.1f * Time.deltaTime;
+				pooFilter2Alpha -= 0.1f * guiDeltaTime;
 			}
 			if(pooDelay >= 10f)
 			{
@@ -1034,10 +1040,10 @@ public class GameGUI : MonoBehaviour
 			else if(pooCounter == 2)
 			{
 			pooFilter3.enabled = true;
-			pooDelay += Time.deltaTime;
+			pooDelay += guiDeltaTime;
 			if(pooDelay >= 5f)
 			{
-				pooFilter3Alpha -= 0.1f * Time.deltaTime;
+				pooFilter3Alpha -= 0.1f * guiDeltaTime;
 			}
 			if(pooDelay >= 10f)
 			{
@@ -1063,7 +1069,7 @@ public class GameGUI : MonoBehaviour
 		{
 			if(invincibleFilterAlpha < 1f)
 			{
-				invincibleFilterAlpha += 0.5f * Time.deltaTime;
+				invincibleFilterAlpha += 0.5f * guiDeltaTime;
 			}
 			else
 			{
@@ -1074,7 +1080,7 @@ public class GameGUI : MonoBehaviour
 		{
 			if(invincibleFilterAlpha > 0)
 			{
-				invincibleFilterAlpha -= 0.5f * Time.deltaTime;
+				invincibleFilterAlpha -= 0.5f * guiDeltaTime;
 			}
 			else
 			{

@@ -38,6 +38,9 @@ public class TutorialGUI : MonoBehaviour
 
 	private int pooCounter;
 
+	// The frame's time on its repaint event and 0 on the other GUI events, set in OnGUI.
+	private float guiDeltaTime;
+
 	private Rect 	smallBottomLeftRect,
 					smallBottomRightRect;
 
@@ -229,6 +232,9 @@ public class TutorialGUI : MonoBehaviour
 	void OnGUI ()
 	{
 		GUI.skin = guiSkin;
+		// OnGUI runs once for each GUI event, several times a frame, so the timers in the state
+		// handlers take the frame's time only on the repaint.
+		guiDeltaTime = Event.current.type == EventType.Repaint ? Time.deltaTime : 0f;
 
 		switch(tutorialManager.tutorialState)
 		{
@@ -365,7 +371,7 @@ public class TutorialGUI : MonoBehaviour
 			// Cycle of 3 seconds. The finger moves right during 0–0.5 s and 2.5–3 s, left during
 			// 1–2 s, and holds still in between. The rects are reset when the timer wraps to 0.
 			if(swipeTimer < 3)
-				swipeTimer += Time.deltaTime;
+				swipeTimer += guiDeltaTime;
 			else
 				swipeTimer = 0f;
 			
@@ -395,7 +401,7 @@ public class TutorialGUI : MonoBehaviour
 			// Two-second loop that shows the left tilt for the first second and the right tilt for
 			// the second.
 			if(tabletTimer < 2)
-				tabletTimer += Time.deltaTime;
+				tabletTimer += guiDeltaTime;
 			else
 				tabletTimer = 0f;
 			
@@ -502,14 +508,14 @@ public class TutorialGUI : MonoBehaviour
 			if(pooCounter == 0)
 			{
 				pooFilter1.enabled = true;
-				pooDelay += Time.deltaTime;
+				pooDelay += guiDeltaTime;
 				
 				if(pooDelay >= 5)
-					pooFilter1Alpha -= 0.2f * Time.deltaTime;
+					pooFilter1Alpha -= 0.2f * guiDeltaTime;
 				
 				if(pooDelay >= 10)
 				{
-					pooFilter1Alpha -= 0.2f * Time.deltaTime;
+					pooFilter1Alpha -= 0.2f * guiDeltaTime;
 					
 					pooDelay = 0;
 					collision.hasHitPoo = false;
@@ -520,14 +526,14 @@ public class TutorialGUI : MonoBehaviour
 			else if(pooCounter == 1)
 			{
 				pooFilter2.enabled = true;
-				pooDelay += Time.deltaTime;
+				pooDelay += guiDeltaTime;
 				
 				if(pooDelay >= 5)
-					pooFilter2Alpha -= 0.2f * Time.deltaTime;
+					pooFilter2Alpha -= 0.2f * guiDeltaTime;
 				
 				if(pooDelay >= 10)
 				{
-					pooFilter2Alpha -= 0.2f * Time.deltaTime;
+					pooFilter2Alpha -= 0.2f * guiDeltaTime;
 					
 					pooDelay = 0;
 					collision.hasHitPoo = false;
@@ -538,14 +544,14 @@ public class TutorialGUI : MonoBehaviour
 			else if(pooCounter == 2)
 			{
 				pooFilter3.enabled = true;
-				pooDelay += Time.deltaTime;
+				pooDelay += guiDeltaTime;
 				
 				if(pooDelay >= 5)
-					pooFilter3Alpha -= 0.2f * Time.deltaTime;
+					pooFilter3Alpha -= 0.2f * guiDeltaTime;
 				
 				if(pooDelay >= 10)
 				{
-					pooFilter3Alpha -= 0.2f * Time.deltaTime;
+					pooFilter3Alpha -= 0.2f * guiDeltaTime;
 					
 					pooDelay = 0;
 					collision.hasHitPoo = false;
@@ -642,16 +648,16 @@ public class TutorialGUI : MonoBehaviour
 		if(tutorialManager.playerSpeed >= tutorialManager.maxPlayerSpeed && 
 		   tutorialManager.tutorialState == TutorialManager.TutorialState.Playing)
 		{
-			turboDelay += Time.deltaTime;
+			turboDelay += guiDeltaTime;
 			turboFilter.enabled = true;
 
 			if(turboDelay < 2)
-				turboFilterAlpha += 0.5f * Time.deltaTime;
+				turboFilterAlpha += 0.5f * guiDeltaTime;
 		}
 		else if(tutorialManager.playerSpeed <= tutorialManager.maxPlayerSpeed && 
 				tutorialManager.tutorialState == TutorialManager.TutorialState.Playing)
 		{
-			turboFilterAlpha -= 0.5f * Time.deltaTime;
+			turboFilterAlpha -= 0.5f * guiDeltaTime;
 			turboDelay = 0f;
 			turboFilter.enabled = false;
 		}
@@ -673,14 +679,14 @@ public class TutorialGUI : MonoBehaviour
 			if(pooCounter == 0)
 			{
 				pooFilter1.enabled = true;
-				pooDelay += Time.deltaTime;
+				pooDelay += guiDeltaTime;
 				
 				if(pooDelay >= 5)
-					pooFilter1Alpha -= 0.2f * Time.deltaTime;
+					pooFilter1Alpha -= 0.2f * guiDeltaTime;
 				
 				if(pooDelay >= 10)
 				{
-					pooFilter1Alpha -= 0.2f * Time.deltaTime;
+					pooFilter1Alpha -= 0.2f * guiDeltaTime;
 					
 					pooDelay = 0;
 					collision.hasHitPoo = false;
@@ -691,14 +697,14 @@ public class TutorialGUI : MonoBehaviour
 			else if(pooCounter == 1)
 			{
 				pooFilter2.enabled = true;
-				pooDelay += Time.deltaTime;
+				pooDelay += guiDeltaTime;
 				
 				if(pooDelay >= 5)
-					pooFilter2Alpha -= 0.2f * Time.deltaTime;
+					pooFilter2Alpha -= 0.2f * guiDeltaTime;
 				
 				if(pooDelay >= 10)
 				{
-					pooFilter2Alpha -= 0.2f * Time.deltaTime;
+					pooFilter2Alpha -= 0.2f * guiDeltaTime;
 					
 					pooDelay = 0;
 					collision.hasHitPoo = false;
@@ -709,14 +715,14 @@ public class TutorialGUI : MonoBehaviour
 			else if(pooCounter == 2)
 			{
 				pooFilter3.enabled = true;
-				pooDelay += Time.deltaTime;
+				pooDelay += guiDeltaTime;
 				
 				if(pooDelay >= 5)
-					pooFilter3Alpha -= 0.2f * Time.deltaTime;
+					pooFilter3Alpha -= 0.2f * guiDeltaTime;
 				
 				if(pooDelay >= 10)
 				{
-					pooFilter3Alpha -= 0.2f * Time.deltaTime;
+					pooFilter3Alpha -= 0.2f * guiDeltaTime;
 					
 					pooDelay = 0;
 					collision.hasHitPoo = false;
@@ -735,16 +741,16 @@ public class TutorialGUI : MonoBehaviour
 		
 		if(tutorialManager.invincible)
 		{
-			invincibleDelay += Time.deltaTime;
+			invincibleDelay += guiDeltaTime;
 			invincibleFilter.enabled = true;
 			
 			// Same ramp as turbo: up to 1.0 over the first 2 s of invincibility.
 			if(invincibleDelay < 2)
-				invincibleFilterAlpha += 0.5f * Time.deltaTime;
+				invincibleFilterAlpha += 0.5f * guiDeltaTime;
 		}
 		else
 		{
-			invincibleFilterAlpha -= 0.5f * Time.deltaTime;
+			invincibleFilterAlpha -= 0.5f * guiDeltaTime;
 			if(invincibleFilterAlpha < 0)
 				invincibleFilterAlpha = 0;
 			invincibleDelay = 0f;

@@ -197,6 +197,15 @@ namespace UnityEngine
 
 	public enum ScaleMode { ScaleAndCrop }
 
+	public enum EventType { Repaint }
+
+	/// <summary>The GUI event that OnGUI handles: here OnGUI runs once a frame, as its repaint.</summary>
+	public class Event
+	{
+		public static Event current { get; } = new Event();
+		public EventType type { get { return EventType.Repaint; } }
+	}
+
 	/// <summary>
 	/// Immediate-mode GUI, origin top-left. A button takes this frame's click when it lies in its
 	/// rectangle, so a later control doesn't fire too.
