@@ -253,7 +253,7 @@ public class Collision : MonoBehaviour {
 				float rand = Random.Range(1f, 3f);
 				fezAcornCounter = (int)rand;
 				if (gameManager.acorns < gameManager.maxAcorns && fezAcornCounter == 1) {
-					gameManager.acorns += 2;
+					gameManager.acorns = Mathf.Min(gameManager.acorns + 2, gameManager.maxAcorns);
 				} 
 				if (gameManager.acorns < gameManager.maxAcorns) {
 					if (fezAcornCounter == 2 || fezAcornCounter == 3) {

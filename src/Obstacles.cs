@@ -197,10 +197,10 @@ public class Obstacles : MonoBehaviour {
 
 			int newLane = lastLaneSpawnedIn;
 			// Redraws until the lane differs from the last one spawned. Random.Range with int
-			// arguments excludes the max, so lanes 0..12 are possible.
+			// arguments excludes the max, so lanes 0..11 are possible; a lane 12 would be lane 0.
 			while(newLane == lastLaneSpawnedIn)
 			{
-				newLane = Random.Range (0, numberOfLanes + 1);
+				newLane = Random.Range (0, numberOfLanes);
 			}
 			// 360/numberOfLanes is integer division: 360/12 = 30 degrees per lane.
 			newObstacle.transform.RotateAround(Vector3.zero,Vector3.back, (360/numberOfLanes)*newLane);
@@ -221,7 +221,7 @@ public class Obstacles : MonoBehaviour {
 			int newLane = lastLaneSpawnedIn;
 			while(newLane == lastLaneSpawnedIn)
 			{
-				newLane = Random.Range(0, numberOfLanes + 1);
+				newLane = Random.Range(0, numberOfLanes);
 			}
 			newObstacle.transform.RotateAround(Vector3.zero,Vector3.back, (360/numberOfLanes)*newLane);
 			lastLaneSpawnedIn = newLane;
@@ -243,7 +243,7 @@ public class Obstacles : MonoBehaviour {
 			int newLane = lastLaneSpawnedIn;
 			while(newLane == lastLaneSpawnedIn)
 			{
-				newLane = Random.Range (0, numberOfLanes + 1);
+				newLane = Random.Range (0, numberOfLanes);
 			}
 			newObstacle.transform.RotateAround(Vector3.zero, Vector3.back, (360/numberOfLanes)*newLane);
 			lastLaneSpawnedIn = newLane;
@@ -263,7 +263,7 @@ public class Obstacles : MonoBehaviour {
 			int newLane = lastLaneSpawnedIn;
 			while(newLane == lastLaneSpawnedIn)
 			{
-				newLane = Random.Range (0, numberOfLanes + 1);
+				newLane = Random.Range (0, numberOfLanes);
 			}
 			newObstacle.transform.RotateAround(Vector3.zero, Vector3.back, (360/numberOfLanes)*newLane);
 			lastLaneSpawnedIn = newLane;
@@ -282,7 +282,7 @@ public class Obstacles : MonoBehaviour {
 			int newLane = lastLaneSpawnedIn;
 			while(newLane == lastLaneSpawnedIn)
 			{
-				newLane = Random.Range (0, numberOfLanes + 1);
+				newLane = Random.Range (0, numberOfLanes);
 			}
 			newObstacle.transform.RotateAround(Vector3.zero, Vector3.back, (360/numberOfLanes)*newLane);
 			lastLaneSpawnedIn = newLane;
@@ -301,7 +301,7 @@ public class Obstacles : MonoBehaviour {
 			int newLane = lastLaneSpawnedIn;
 			while(newLane == lastLaneSpawnedIn)
 			{
-				newLane = Random.Range (0, numberOfLanes + 1);
+				newLane = Random.Range (0, numberOfLanes);
 			}
 			newObstacle.transform.RotateAround(Vector3.zero, Vector3.back, (360/numberOfLanes)*newLane);
 			lastLaneSpawnedIn = newLane;
@@ -331,7 +331,7 @@ public class Obstacles : MonoBehaviour {
 			int newLane = lastLaneSpawnedIn;
 			while(newLane == lastLaneSpawnedIn)
 			{
-				newLane = Random.Range (0, numberOfLanes + 1);
+				newLane = Random.Range (0, numberOfLanes);
 			}
 			// The branch, bird and poo share one lane and one distance, so they stay together as a
 			// group.
@@ -370,7 +370,7 @@ public class Obstacles : MonoBehaviour {
 			int newLane = lastLaneSpawnedIn;
 			while(newLane == lastLaneSpawnedIn)
 			{
-				newLane = Random.Range (0, numberOfLanes + 1);
+				newLane = Random.Range (0, numberOfLanes);
 			}
 			float rotation = (360/numberOfLanes)*newLane;
 			float distance = Random.Range (minSpawnRange,maxSpawnRange);
@@ -411,7 +411,7 @@ public class Obstacles : MonoBehaviour {
 			int newLane = lastLaneSpawnedIn;
 			while(newLane == lastLaneSpawnedIn)
 			{
-				newLane = Random.Range (0, numberOfLanes + 1);
+				newLane = Random.Range (0, numberOfLanes);
 			}
 			newObstacle.transform.RotateAround(Vector3.zero, Vector3.back, (360/numberOfLanes)*newLane);
 			lastLaneSpawnedIn = newLane;
@@ -431,7 +431,7 @@ public class Obstacles : MonoBehaviour {
 			int newLane = lastLaneSpawnedIn;
 			while(newLane == lastLaneSpawnedIn)
 			{
-				newLane = Random.Range (0, numberOfLanes + 1);
+				newLane = Random.Range (0, numberOfLanes);
 			}
 			var rotation = (360/numberOfLanes)*newLane;
 			var distance = Random.Range (minSpawnRange,maxSpawnRange);
@@ -632,18 +632,17 @@ public class Obstacles : MonoBehaviour {
 
 
 	/// <summary>
-	/// Each pass moves this component's own transform rather than the listed object, so the parent
-	/// is shifted 500 back once per list entry.
+	/// Moves every listed object 500 back, past the destroy range, so the update removes it.
 	/// </summary>
 	public void clearAllObstacles()
 	{
 		foreach(GameObject obstacle in obstacles)
 		{
-			transform.Translate(Vector3.back*500, Space.World);
+			obstacle.transform.Translate(Vector3.back*500, Space.World);
 		}
 		foreach(GameObject obstacle in insideLogObstacles)
 		{
-			transform.Translate(Vector3.back*500, Space.World);
+			obstacle.transform.Translate(Vector3.back*500, Space.World);
 		}
 	
 	}

@@ -108,19 +108,19 @@ public class Shooting : MonoBehaviour {
 		if(gameManager.gameState == GameManager.GameState.Playing)
 		{
 
-			foreach (GameObject bullet in bullets){
+			foreach (GameObject bullet in bullets.ToArray()){
 				if(bullet.tag == "Baseball")
 					bullet.transform.Translate(Vector3.forward*(bulletSpeed*.7f) * Time.deltaTime,Space.World);
 				else
 					bullet.transform.Translate(Vector3.forward*bulletSpeed * Time.deltaTime,Space.World);
 				
-				// Removing during foreach needs the break. At most one bullet is removed per
-				// frame.
+				// The loop walks a copy of the list, so a spent bullet is removed and the ones
+				// after it still move this frame.
 				if(bullet.transform.position.z > bulletDestroyRange || bullet.GetComponent<TutorialBulletCollision>().hasCollided)
 				{
 					bullets.Remove(bullet);
 					Destroy(bullet);
-					break;
+					continue;
 				}
 			}
 		

@@ -515,7 +515,7 @@ public class TutorialGUI : MonoBehaviour
 				
 				if(pooDelay >= 10)
 				{
-					pooFilter1Alpha -= 0.2f * guiDeltaTime;
+					pooFilter1Alpha = 0.45f;
 					
 					pooDelay = 0;
 					collision.hasHitPoo = false;
@@ -533,7 +533,7 @@ public class TutorialGUI : MonoBehaviour
 				
 				if(pooDelay >= 10)
 				{
-					pooFilter2Alpha -= 0.2f * guiDeltaTime;
+					pooFilter2Alpha = 0.45f;
 					
 					pooDelay = 0;
 					collision.hasHitPoo = false;
@@ -551,7 +551,7 @@ public class TutorialGUI : MonoBehaviour
 				
 				if(pooDelay >= 10)
 				{
-					pooFilter3Alpha -= 0.2f * guiDeltaTime;
+					pooFilter3Alpha = 0.45f;
 					
 					pooDelay = 0;
 					collision.hasHitPoo = false;
@@ -686,7 +686,7 @@ public class TutorialGUI : MonoBehaviour
 				
 				if(pooDelay >= 10)
 				{
-					pooFilter1Alpha -= 0.2f * guiDeltaTime;
+					pooFilter1Alpha = 0.45f;
 					
 					pooDelay = 0;
 					collision.hasHitPoo = false;
@@ -704,7 +704,7 @@ public class TutorialGUI : MonoBehaviour
 				
 				if(pooDelay >= 10)
 				{
-					pooFilter2Alpha -= 0.2f * guiDeltaTime;
+					pooFilter2Alpha = 0.45f;
 					
 					pooDelay = 0;
 					collision.hasHitPoo = false;
@@ -722,7 +722,7 @@ public class TutorialGUI : MonoBehaviour
 				
 				if(pooDelay >= 10)
 				{
-					pooFilter3Alpha -= 0.2f * guiDeltaTime;
+					pooFilter3Alpha = 0.45f;
 					
 					pooDelay = 0;
 					collision.hasHitPoo = false;

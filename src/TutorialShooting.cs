@@ -119,7 +119,7 @@ public class TutorialShooting : MonoBehaviour {
 
         if (tutorialManager.tutorialState == TutorialManager.TutorialState.Playing)
         {
-            foreach (GameObject bullet in bullets)
+            foreach (GameObject bullet in bullets.ToArray())
             {
                 if (bullet.tag == "Baseball")
                 {
@@ -131,13 +131,13 @@ public class TutorialShooting : MonoBehaviour {
                 }
                 Vector3 pos = bullet.transform.position;
 
-                // Removing from the list while inside foreach would invalidate the enumerator, so
-                // the loop breaks after the removal; at most one bullet is removed per frame.
+                // The loop walks a copy of the list, so a spent bullet is removed and the ones
+                // after it still move this frame.
                 if (pos.z > bulletDestroyRange || bullet.GetComponent<TutorialBulletCollision>().hasCollided)
                 {
                     bullets.Remove(bullet);
                     UnityEngine.Object.Destroy(bullet);
-                    break;
+                    continue;
                 }
             }
         }

@@ -251,6 +251,7 @@ namespace UnityEngine
 		public static float Abs(float f) { return System.Math.Abs(f); }
 		public static float Sign(float f) { return f >= 0 ? 1 : -1; }
 		public static float Exp(float power) { return (float)System.Math.Exp(power); }
+		public static int Min(int a, int b) { return System.Math.Min(a, b); }
 		internal static float Clamp01(float t) { return t < 0 ? 0 : t > 1 ? 1 : t; }
 	}
 
